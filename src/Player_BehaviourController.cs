@@ -524,8 +524,8 @@ public class Player_BehaviourController : MonoBehaviour
     public void Alert_Enemy(int R)
     {
         Cols = Physics.OverlapSphere(gameObject.transform.position, R);
-        Alerting_Enemy();
         Dis_PVE = R;
+        Alerting_Enemy();
         
     }
 
