@@ -128,9 +128,10 @@ public static class Scene
     public static void Handle(string Line)
     {
         string[] Words = Line.Trim().Split(' ');
-        if (Words[0] == "wait")
+        float Seconds;
+        if (Words[0] == "wait" && Words.Length == 2 && float.TryParse(Words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out Seconds))
         {
-            Engine.Run(float.Parse(Words[1], CultureInfo.InvariantCulture));
+            Engine.Run(Seconds);
             return;
         }
         for (int i = Words.Length; i > 0; i--)
@@ -148,7 +149,7 @@ public static class Scene
             }
             else if (Words[i] == "OnCollisionEnter" || Words[i] == "OnCollisionExit")
             {
-                Touch(G, Words[i], Find(Arg));
+                Touch(G, Words[i], Arg);
             }
             else
             {
@@ -163,13 +164,13 @@ public static class Scene
     }
 
     // Physics' part: a disabled or missing collider on either side makes no contact.
-    static void Touch(GameObject G, string Method, GameObject Other)
+    static void Touch(GameObject G, string Method, string Other)
     {
         Collider Own = G.GetComponent<Collider>();
-        Collider C = Other == null ? null : Other.GetComponent<Collider>();
+        Collider C = Find(Other) == null ? null : Find(Other).GetComponent<Collider>();
         if (Own == null || !Own.enabled || C == null || !C.enabled)
         {
-            Console.WriteLine("No contact: " + G.name + " and " + (Other == null ? "nothing" : Other.name) + " have no enabled colliders");
+            Console.WriteLine("No contact between " + G.name + " and " + Other + ": no enabled collider");
             return;
         }
         G.SendMessage(Method, new Collision(C));
