@@ -167,7 +167,8 @@ public static class Scene
     static void Touch(GameObject G, string Method, string Other)
     {
         Collider Own = G.GetComponent<Collider>();
-        Collider C = Find(Other) == null ? null : Find(Other).GetComponent<Collider>();
+        GameObject O = Find(Other);
+        Collider C = O == null ? null : O.GetComponent<Collider>();
         if (Own == null || !Own.enabled || C == null || !C.enabled)
         {
             Console.WriteLine("No contact between " + G.name + " and " + Other + ": no enabled collider");
