@@ -296,6 +296,7 @@ public class Player_BehaviourController : MonoBehaviour
         StealthMode_check = false;
         PlayerState = State.Unarmed;
         Player_Anim.SetFloat("Blend", 0.0f);
+        BlendValue = 0.0f;
         foreach (GameObject B in Stealth_Btns)
         {
             B.SetActive(true);
@@ -777,7 +778,7 @@ public class Player_BehaviourController : MonoBehaviour
 
             if(Stealth_Chk)
             {
-                if (collision.gameObject.transform.root != Stealth_Aim || collision.gameObject != Stealth_Aim)
+                if (collision.gameObject.transform.root.gameObject != Stealth_Aim && collision.gameObject != Stealth_Aim)
                 {
                     StopStealth_Attack();
                 }

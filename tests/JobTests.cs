@@ -221,6 +221,7 @@ public class JobTests
     [Fact]
     public void Stealth_Mode_Swaps_Buttons_And_Blend()
     {
+        PlayerPrefs.SetInt("Weapon", 2);
         Player_BehaviourController P = Level(0);
         Assert.Null(GameObject.Find("Attack_Btn"));
         Type("Player Turn_off_stealthMode");
@@ -228,6 +229,9 @@ public class JobTests
         Type("Player Player_StealthMode");
         Assert.True(P.StealthMode_check && GameObject.Find("StealthModeoff_Btn") && Get<Animator>("Player").GetFloat("Blend") == 1f);
         Assert.Null(GameObject.Find("Attack_Btn"));
+        Type("Player Turn_off_stealthMode", "Player WeaponChange_Btn", "Player WeaponChange_Btn", "Player Player_StealthMode", "Player Turn_off_stealthMode");
+        Type("Player PlayerBehaviour_OnBtn Attack", "Player PlayerBehaviour_OnBtnReleased");
+        Assert.Equal(0f, Get<Animator>("Player").GetFloat("Blend"));
     }
 
     [Fact]
