@@ -19,13 +19,13 @@ namespace UnityEngine
             for (int i = 0; i < Math.Round(seconds / Time.fixedDeltaTime); i++)
             {
                 Time.time += Time.deltaTime;
-                foreach (MonoBehaviour B in Live().Where(B => !B.started))
+                foreach (MonoBehaviour B in Live<MonoBehaviour>().Where(B => !B.started))
                 {
                     B.started = true;
                     Message(B, "Start");
                 }
-                Array.ForEach(Live(), B => Message(B, "FixedUpdate"));
-                Array.ForEach(Live(), B => Message(B, "Update"));
+                Array.ForEach(Live<MonoBehaviour>(), B => Message(B, "FixedUpdate"));
+                Array.ForEach(Live<MonoBehaviour>(), B => Message(B, "Update"));
                 foreach (Coroutine C in Routines.ToArray())
                 {
                     if (Routines.Contains(C) && C.wakeAt <= Time.time + 0.001f)
@@ -45,9 +45,9 @@ namespace UnityEngine
             Routines.Clear();
         }
 
-        static MonoBehaviour[] Live()
+        internal static T[] Live<T>() where T : Behaviour
         {
-            return GameObject.All.Where(G => G.activeInHierarchy).SelectMany(G => G.GetComponents<MonoBehaviour>()).Where(B => B.enabled).ToArray();
+            return GameObject.All.Where(G => G.activeInHierarchy).SelectMany(G => G.GetComponents<T>()).Where(B => B.enabled).ToArray();
         }
 
         static void Message(MonoBehaviour B, string methodName)
@@ -139,7 +139,7 @@ namespace UnityEngine
     {
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return GameObject.All.Where(G => G.activeInHierarchy).SelectMany(G => G.GetComponents<Collider>()).Where(C => C.enabled && Vector3.Distance(C.transform.position, position) <= radius).ToArray();
+            return Engine.Live<Collider>().Where(C => Vector3.Distance(C.transform.position, position) <= radius).ToArray();
         }
     }
 
