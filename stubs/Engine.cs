@@ -50,13 +50,15 @@ namespace UnityEngine
             return GameObject.All.Where(G => G.activeInHierarchy).SelectMany(G => G.GetComponents<T>()).Where(B => B.enabled).ToArray();
         }
 
-        static void Message(MonoBehaviour B, string methodName)
+        // Calls the method by name on one component, if it has it.
+        internal static bool Message(Component C, string methodName, object value = null)
         {
-            MethodInfo M = B.GetType().GetMethod(methodName, Flags);
+            MethodInfo M = C.GetType().GetMethod(methodName, Flags);
             if (M != null)
             {
-                Call(B, M, null);
+                Call(C, M, value);
             }
+            return M != null;
         }
 
         internal static void Call(object target, MethodInfo method, object value)

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -145,12 +144,7 @@ namespace UnityEngine
             bool Received = false;
             foreach (Component C in components.ToArray())
             {
-                MethodInfo M = C.GetType().GetMethod(methodName, Engine.Flags);
-                if (M != null)
-                {
-                    Received = true;
-                    Engine.Call(C, M, value);
-                }
+                Received |= Engine.Message(C, methodName, value);
             }
             if (!Received)
             {
